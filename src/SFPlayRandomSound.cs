@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SFPlayRandomSound : MonoBehaviour {
+	
+	public AudioSource Aud;
+	
+	public AudioClip[] Snd;
+	
+	public float SilencePercent = 0;
+	
+	public void PlayRandomSound() {
+		// Plays when the roll 0..99 exceeds SilencePercent, so 0 still stays silent one time in a
+		// hundred.
+		if (Random.Range(0, 100) > SilencePercent && Aud.enabled) {
+			Aud.PlayOneShot(Snd[Random.Range(0, Snd.Length)]);
+		}
+	}
+}
