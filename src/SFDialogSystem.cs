@@ -114,8 +114,8 @@ public class SFDialogSystem : MonoBehaviour {
                                 // Decodes the tag number: thousands pick the voice source,
                                 // hundreds the clip row, the rest the clip index.
                                 int voice = Mathf.FloorToInt(num / 1000);
-                            int row = Mathf.FloorToInt((num/100));
-                            int dialog = Mathf.RoundToInt(num-(voice*100+row*10));
+                            int row = Mathf.FloorToInt((num-voice*1000)/100);
+                            int dialog = Mathf.RoundToInt(num-(voice*1000+row*100));
                             AudioClip dialogClip = DialogVoice0[dialog];
                             if (row==1)
                             {
