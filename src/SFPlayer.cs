@@ -535,11 +535,7 @@ public class SFPlayer : MonoBehaviour {
 		
 		if (Controls.CheckButton(5)) {
 			_lookVectorY = Mathf.Lerp(_lookVectorY, 1, Time.deltaTime*5);
-		}
-		
-		// Up and down are separate ifs, so when only up is held the else branch still eases Y back
-		// toward 0 in the same frame.
-		if (Controls.CheckButton(6)) {
+		} else if (Controls.CheckButton(6)) {
 			_lookVectorY = Mathf.Lerp(_lookVectorY, -1, Time.deltaTime*5);
 		} else {
 			_lookVectorY = Mathf.Lerp(_lookVectorY, 0, Time.deltaTime*5);
