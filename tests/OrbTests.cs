@@ -5,14 +5,22 @@ using Xunit;
 /// Job 5: the orb is picked up, thrown by hold time and returns to its altar.
 /// </summary>
 public class OrbTests : GameTest {
-	[Fact]
-	public void PlayerPicksUpTheOrbAndThrowsItWithTheHoldTime () {
+	SFPlayer p;
+	SFOrb orb;
+
+	// The orb is not picked up again within 0.5 s of a throw, nor in the level's first 0.5 s.
+	void PickUp () {
 		Load( 1 );
-		SFPlayer p = Find<SFPlayer>();
-		SFOrb orb = Find<SFOrb>();
+		p = Find<SFPlayer>();
+		orb = Find<SFOrb>();
 		Host.Run( 0.5f );
 		orb.SendMessage( "OnTriggerEnter2D", p.StandCollider );
 		Host.Frame();
+	}
+
+	[Fact]
+	public void PlayerPicksUpTheOrbAndThrowsItWithTheHoldTime () {
+		PickUp();
 		Assert.Same( orb, p.orb );
 		Assert.Same( p.OrbDummy, orb.transform.parent );
 		Assert.False( orb.rig.simulated );
@@ -32,11 +40,7 @@ public class OrbTests : GameTest {
 
 	[Fact]
 	public void ReleasingWithinATenthOfASecondCancelsTheThrow () {
-		Load( 1 );
-		SFPlayer p = Find<SFPlayer>();
-		SFOrb orb = Find<SFOrb>();
-		Host.Run( 0.5f );
-		orb.SendMessage( "OnTriggerEnter2D", p.StandCollider );
+		PickUp();
 		Tap( KeyCode.X );
 		Assert.Same( orb, p.orb );
 		Assert.False( p.Anim.GetBool( "Throwing" ) || p.Anim.GetBool( "Thrown" ) );
@@ -44,12 +48,7 @@ public class OrbTests : GameTest {
 
 	[Fact]
 	public void ThrownOrbReturnsToItsAltarAfterTenSecondsAndHardHitsSpark () {
-		Load( 1 );
-		SFPlayer p = Find<SFPlayer>();
-		SFOrb orb = Find<SFOrb>();
-		Vector3 altar = orb.transform.position;
-		Host.Run( 0.5f );
-		orb.SendMessage( "OnTriggerEnter2D", p.StandCollider );
+		PickUp();
 		Host.Press( KeyCode.X );
 		Host.Run( 0.3f );
 		Host.Release( KeyCode.X );
@@ -64,7 +63,7 @@ public class OrbTests : GameTest {
 		Assert.Equal( 8, orb.transform.position.x );
 		Assert.Contains( orb.ReturnCharge, orb.Aud.played );
 		Host.Run( 0.6f );
-		Assert.Equal( altar, orb.transform.position );
+		Assert.Equal( new Vector3( 3, 0.5f, 0 ), orb.transform.position );
 		Assert.Contains( orb.ReturnSound, orb.Aud.played );
 	}
 }

@@ -188,7 +188,7 @@ namespace UnityEngine {
 			_pendingScene = index;
 		}
 
-		internal static Scene ActiveScene() { return new Scene { buildIndex = _activeScene, name = _scenes[_activeScene].name }; }
+		internal static Scene ActiveScene() { return new Scene { buildIndex = _activeScene }; }
 
 		// Copies the object's whole tree; references that led inside the original lead inside the copy.
 		internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {

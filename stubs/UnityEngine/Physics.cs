@@ -5,10 +5,10 @@ using System;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+	public enum RigidbodyType2D { Dynamic, Static }
 
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
+	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezeRotation = 4 }
 
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;

@@ -3,7 +3,6 @@
 namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public int buildIndex { get; internal set; }
-		public string name { get; internal set; }
 	}
 
 	public static class SceneManager {
