@@ -78,7 +78,7 @@ static class Program {
 		Check( "the leave animation plays", map.Anim.GetBool( "Leave" ), true );
 		map.SendMessage( "LoadLevel" );
 		Host.Frame();
-		Check( "LoadLevel asked for level 1's scene", Host.RequestedScene, "Level1" );
+		Check( "LoadLevel asked for level 1's scene, which this build of three scenes lacks", Host.RequestedScene, "Level1" );
 
 		SceneManager.LoadScene( 0 );
 		Host.Frame();

@@ -25,11 +25,12 @@ public class OrbTests : GameTest {
 		Assert.Same( p.OrbDummy, orb.transform.parent );
 		Assert.False( orb.rig.simulated );
 		Assert.Contains( p.VoiceAud.played, c => c.name.StartsWith( "Happy" ) );
+		Host.Press( KeyCode.RightArrow );
 		Host.Press( KeyCode.X );
 		Host.Run( 0.5f );
 		Host.Release( KeyCode.X );
 		Host.Frame();
-		Assert.Equal( 7.5f, orb.rig.velocity.x, 3 );
+		Assert.Equal( 7.5f + 5, orb.rig.velocity.x, 3 );
 		Assert.Equal( 2.5f, orb.rig.velocity.y, 3 );
 		Assert.Null( orb.transform.parent );
 		Assert.True( orb.rig.simulated );
