@@ -253,7 +253,8 @@ using System.Collections.Generic;
         }
     }
     /// <summary>
-    /// Returns the first other rebind row bound to btn, or -1 if none.
+    /// Returns the first other rebind row bound to btn, or -1 if none. On the gamepad only rows
+    /// set to a button count, as an axis row keeps its former button unused.
     /// </summary>
     int CheckDoubleButton(KeyCode btn)
     {
@@ -271,7 +272,7 @@ using System.Collections.Generic;
         {
             for (int i = 0; i < Buttons.Length - 2; i++)
             {
-                if (_controls.GBControls[i] == btn && i != _selectedButton)
+                if (_controls.GBControls[i] == btn && i != _selectedButton && _controls.GControlType[i] == 0)
                 {
                     return i;
                 }

@@ -54,6 +54,23 @@ public class ControlsTests : GameTest {
 		Assert.Equal( "+JOYSTICKX", menu.Buttons[0].Text2.text );
 		Assert.Equal( "-JOYSTICKX", menu.Buttons[1].Text2.text );
 		Assert.Equal( 2, PlayerPrefs.GetInt( "PadType1" ) );
+
+		// Row 2 moves to an axis and keeps its former button unused, which is no duplicate.
+		Host.SetAxis( "X", 0 );
+		Tap( KeyCode.DownArrow );
+		Tap( KeyCode.DownArrow );
+		Tap( KeyCode.Space );
+		Host.SetAxis( "3", 1 );
+		Host.Frame();
+		Host.SetAxis( "3", 0 );
+		Tap( KeyCode.DownArrow );
+		Tap( KeyCode.DownArrow );
+		Tap( KeyCode.Space );
+		Tap( KeyCode.JoystickButton2 );
+		Assert.Equal( KeyCode.JoystickButton2, controls.GBControls[4] );
+		Assert.Equal( "3", controls.GAControls[2] );
+		Assert.Equal( 1, controls.GControlType[2] );
+		Assert.Equal( "+JOYSTICK3", menu.Buttons[2].Text2.text );
 	}
 
 	[Fact]
