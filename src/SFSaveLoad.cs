@@ -36,10 +36,13 @@ public class SFSaveLoad : MonoBehaviour {
     public static void LoadGame(int profile)
     {
         string prof = "P" + profile.ToString();
-        // The Hard check uses SaveProfile rather than the profile argument.
-        if (PlayerPrefs.HasKey("P" + SaveProfile.ToString() + "Hard"))
+        if (PlayerPrefs.HasKey(prof + "Hard"))
         {
             SFPlayer.HardMode = true;
+        }
+        else
+        {
+            SFPlayer.HardMode = false;
         }
         for (int i =0; i < SFLevelSelection.LevelFinished.Length; i++)
         {

@@ -50,6 +50,13 @@ public class MenuTests : GameTest {
 		menu.SendMessage( "Begin" );
 		Host.Frame();
 		Assert.Equal( 2, Scene() );
+
+		// Hard mode is the loaded profile's own: profile 1 was saved on normal.
+		PlayerPrefs.SetInt( "P1lvl0", 1 );
+		Load( 0 );
+		Tap( KeyCode.Space );
+		Assert.True( Find<SFMainMenu>().Anim.GetBool( "Start" ) );
+		Assert.False( SFPlayer.HardMode );
 	}
 
 	[Fact]
