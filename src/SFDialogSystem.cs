@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 /// <summary>
 /// Typewriter dialog: reveals text at _dialogSpeed characters per second and handles inline
@@ -89,28 +90,29 @@ public class SFDialogSystem : MonoBehaviour {
                             {
                                 string numberStr = _currentDialog.Substring(i + 3);
                                 int posEnd = numberStr.IndexOf("|>");
-                                float num = float.Parse(numberStr.Remove(posEnd));
+                                float num = float.Parse(numberStr.Remove(posEnd), CultureInfo.InvariantCulture);
                                 _pauseUntil = Time.time + num;
                                 // Removes "<|", the letter, the number and "|>", which is posEnd +
                                 // 5 characters, so tags never show on screen.
                                 _currentDialog = _currentDialog.Remove(i, Mathf.RoundToInt(posEnd + 5));
 
                             }
-                            if (_currentDialog.Substring(i + 2, 1) == "s")
+                            // Checked again from "<|", as a tag removed above shortens the text.
+                            if (i < _currentDialog.Length - 2 && _currentDialog.Substring(i, 3) == "<|s")
                             {
                                 string numberStr = _currentDialog.Substring(i + 3);
                                 int posEnd = numberStr.IndexOf("|>");
-                                float num = float.Parse(numberStr.Remove(posEnd));
+                                float num = float.Parse(numberStr.Remove(posEnd), CultureInfo.InvariantCulture);
                                 // Sets the speed from here until a later tag changes it; the value
                                 // is not reset between dialogs.
                                 _dialogSpeed = num;
                                 _currentDialog = _currentDialog.Remove(i, Mathf.RoundToInt(posEnd + 5));
                             }
-                            if (_currentDialog.Substring(i + 2, 1) == "v")
+                            if (i < _currentDialog.Length - 2 && _currentDialog.Substring(i, 3) == "<|v")
                             {
                                 string numberStr = _currentDialog.Substring(i + 3);
                                 int posEnd = numberStr.IndexOf("|>");
-                                float num = float.Parse(numberStr.Remove(posEnd));
+                                float num = float.Parse(numberStr.Remove(posEnd), CultureInfo.InvariantCulture);
                                 // Decodes the tag number: thousands pick the voice source,
                                 // hundreds the clip row, the rest the clip index.
                                 int voice = Mathf.FloorToInt(num / 1000);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,6 +49,29 @@ public class DialogTests : GameTest {
 		Assert.StartsWith( "Wake up. You", text.text );
 		Assert.InRange( text.text.Length, 15, 19 );
 		Assert.DoesNotContain( "<|", text.text );
+	}
+
+	[Fact]
+	public void FractionalPauseReadsTheSameWithACommaDecimalCultureAndATagMayEndTheText () {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try {
+			Load( 1 );
+			_dialog = Find<SFDialogSystem>();
+			_dialog.Dialogs[3] = "SPIRIT|Go.<|p0.5|> Now.<|p1|>";
+			_dialog.SendMessage( "ShowDialog", 3 );
+			Host.Frame();
+			Text text = Find<SFDialogWindow>().DialogText;
+			Host.Run( 0.7f );
+			Assert.Equal( "Go.", text.text );
+			Host.Run( 0.7f );
+			Assert.Equal( "Go. Now.", text.text );
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
