@@ -31,14 +31,14 @@ public class SFRobbieRagdoll : MonoBehaviour {
         {
             FindObjectOfType<SFCamera>().FadeOut();
         }
-        // This runs on every frame after 4 s until the reload takes effect, so CreateGhost can be
-        // called more than once.
+        // After 4 s the scene reloads once: the doll stops updating, so only one ghost is made.
         if (_startTime < Time.time - 4f)
         {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
             // The scene load finishes at the end of the frame, so the ghost built here is made
             // before it and carried over by DontDestroyOnLoad.
             CreateGhost();
+            enabled = false;
         }
 	}
     //Activates the Orb for the ending of a stage
