@@ -22,7 +22,7 @@ public class SFHazard : MonoBehaviour {
             {
                 // Clears the falling block's constraints, which also blocks its landing check.
                 FallingBlockRig.constraints = RigidbodyConstraints2D.None;
-                Instantiate(HitEffect, new Vector3(collision.transform.position.x, transform.position.y, collision.transform.position.z), Quaternion.identity);
+                if (HitEffect) Instantiate(HitEffect, new Vector3(collision.transform.position.x, transform.position.y, collision.transform.position.z), Quaternion.identity);
                 SFCamera.Shake = 0.2f;
                 SFPlayer p = collision.gameObject.GetComponent<SFPlayer>();
                 // All three flags can be set, and each one calls Die again.

@@ -85,6 +85,7 @@ public class SFOrb : MonoBehaviour {
 			// The timer is set on pickup, but it only counts down once the orb is thrown and not
 			// held.
 			_resetTimer = _resetTime;
+			_resetSound = false;
 			_onAltar = false;
 			picked = true;
 			rig.velocity = Vector2.zero;

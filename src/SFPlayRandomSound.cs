@@ -9,9 +9,8 @@ public class SFPlayRandomSound : MonoBehaviour {
 	public float SilencePercent = 0;
 	
 	public void PlayRandomSound() {
-		// Plays when the roll 0..99 exceeds SilencePercent, so 0 still stays silent one time in a
-		// hundred.
-		if (Random.Range(0, 100) > SilencePercent && Aud.enabled) {
+		// Plays when the roll 0..99 reaches SilencePercent, so 0 never stays silent.
+		if (Random.Range(0, 100) >= SilencePercent && Aud.enabled) {
 			Aud.PlayOneShot(Snd[Random.Range(0, Snd.Length)]);
 		}
 	}

@@ -81,11 +81,13 @@ public class SFPointMover : MonoBehaviour {
             {
                 // Subtracting 1 keeps the overshoot past the point rather than discarding it.
                 _pointLerp -= 1;
+                transform.position = MovePoints[_currentPoint];
                 _currentSpeed = _speed / Vector2.Distance(MovePoints[_currentPoint],MovePoints[_currentPoint + 1]);
             }
             else
             {
                 // After the last point the rate is zero, so the mover stops there for good.
+                transform.position = MovePoints[MovePoints.Length-1];
                 _pointLerp = 0;
                 _currentSpeed = 0f;
             }
