@@ -9,9 +9,10 @@ using Xunit;
 public class DialogTests : GameTest {
 	SFDialogSystem _dialog;
 
-	Text Show ( int id ) {
+	Text Show ( int id, string entry = null ) {
 		Load( 1 );
 		_dialog = Find<SFDialogSystem>();
+		if( entry != null ) _dialog.Dialogs[id] = entry;
 		_dialog.SendMessage( "ShowDialog", id );
 		Host.Frame();
 		return Find<SFDialogWindow>().DialogText;
@@ -59,12 +60,7 @@ public class DialogTests : GameTest {
 		comma.NumberFormat.NumberGroupSeparator = ".";
 		CultureInfo.CurrentCulture = comma;
 		try {
-			Load( 1 );
-			_dialog = Find<SFDialogSystem>();
-			_dialog.Dialogs[3] = "SPIRIT|Go.<|p0.5|> Now.<|p1|>";
-			_dialog.SendMessage( "ShowDialog", 3 );
-			Host.Frame();
-			Text text = Find<SFDialogWindow>().DialogText;
+			Text text = Show( 3, "SPIRIT|Go.<|p0.5|> Now.<|p1|>" );
 			Host.Run( 0.7f );
 			Assert.Equal( "Go.", text.text );
 			Host.Run( 0.7f );
