@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 13: ambience and the animation events that the engine sends.
+/// Ambience and the animation events that the engine sends.
 /// </summary>
 public class AmbienceTests : GameTest {
 	[Fact]

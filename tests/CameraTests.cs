@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: the camera follows with the look offset, shakes and fades out.
+/// The camera follows with the look offset, shakes and fades out.
 /// </summary>
 public class CameraTests : GameTest {
 	[Fact]

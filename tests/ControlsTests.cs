@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 3: bindings per slot, read for keyboard and gamepad, rebound in the controls menus and
+/// Bindings per slot, read for keyboard and gamepad, rebound in the controls menus and
 /// saved.
 /// </summary>
 public class ControlsTests : GameTest {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 6: hazards kill the player; the ragdoll bleeds, the level reloads with a ghost and the
+/// Hazards kill the player; the ragdoll bleeds, the level reloads with a ghost and the
 /// marked blood.
 /// </summary>
 public class DeathTests : GameTest {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 9: the cutscene's dialog, typed from src/Dialogs.txt with its pause, speed and voice tags.
+/// The cutscene's dialog, typed from src/Dialogs.txt with its pause, speed and voice tags.
 /// </summary>
 public class DialogTests : GameTest {
 	SFDialogSystem _dialog;

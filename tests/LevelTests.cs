@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 7, 8 and 10: level end and secrets, the level map, and the music across scenes.
+/// Level end and secrets, the level map, and the music across scenes.
 /// </summary>
 public class LevelTests : GameTest {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 and 2: the main menu with its profiles, and the options menu.
+/// The main menu with its profiles, and the options menu.
 /// </summary>
 public class MenuTests : GameTest {
 	static SFProfileButton Slot ( int profile ) {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: the orb is picked up, thrown by hold time and returns to its altar.
+/// The orb is picked up, thrown by hold time and returns to its altar.
 /// </summary>
 public class OrbTests : GameTest {
 	SFPlayer p;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: the player in the first level. Nothing falls by itself in the stand-in, so a test sets
+/// The player in the first level. Nothing falls by itself in the stand-in, so a test sets
 /// the falling speed and position that physics would.
 /// </summary>
 public class PlayerTests : GameTest {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 12: the traps of the first level. The host sends the animation events and the collisions
+/// The traps of the first level. The host sends the animation events and the collisions
 /// that the engine would.
 /// </summary>
 public class TrapTests : GameTest {
