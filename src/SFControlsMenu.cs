@@ -138,9 +138,9 @@ using System.Collections.Generic;
                 if (KeyboardControls)
                 {
                     KeyCode newButton = _controls.CheckAnyButtonDown();
-                    // The keyboard branch accepts only KeyCodes below 330; the gamepad branch
-                    // takes 330 and above, so the two ranges never mix.
-                    if (newButton != default(KeyCode) && (int)newButton < 330)
+                    // The keyboard branch accepts only KeyCodes below JoystickButton0; the gamepad
+                    // branch takes it and above, so the two ranges never mix.
+                    if (newButton != default(KeyCode) && newButton < KeyCode.JoystickButton0)
                     {
                         Buttons[_activeButton].Text2.text = newButton.ToString();
                         KeyCode prevButton = _controls.KControls[_activeButton];
@@ -164,7 +164,7 @@ using System.Collections.Generic;
                 else
                 {
                     KeyCode newButton = _controls.CheckAnyButtonDown();
-                    if (newButton != default(KeyCode) && (int)newButton >= 330)
+                    if (newButton != default(KeyCode) && newButton >= KeyCode.JoystickButton0)
                     {
                         Buttons[_activeButton].Text2.text = newButton.ToString();
                         KeyCode prevButton = _controls.GBControls[_activeButton];
