@@ -94,7 +94,7 @@ public class SFDialogSystem : MonoBehaviour {
                                 _pauseUntil = Time.time + num;
                                 // Removes "<|", the letter, the number and "|>", which is posEnd +
                                 // 5 characters, so tags never show on screen.
-                                _currentDialog = _currentDialog.Remove(i, Mathf.RoundToInt(posEnd + 5));
+                                _currentDialog = _currentDialog.Remove(i, posEnd + 5);
 
                             }
                             // Checked again from "<|", as a tag removed above shortens the text.
@@ -106,7 +106,7 @@ public class SFDialogSystem : MonoBehaviour {
                                 // Sets the speed from here until a later tag changes it; the value
                                 // is not reset between dialogs.
                                 _dialogSpeed = num;
-                                _currentDialog = _currentDialog.Remove(i, Mathf.RoundToInt(posEnd + 5));
+                                _currentDialog = _currentDialog.Remove(i, posEnd + 5);
                             }
                             if (i < _currentDialog.Length - 2 && _currentDialog.Substring(i, 3) == "<|v")
                             {
@@ -129,7 +129,7 @@ public class SFDialogSystem : MonoBehaviour {
                             }
                                 VoiceSources[voice].clip = dialogClip;
                                 VoiceSources[voice].Play();
-                                _currentDialog = _currentDialog.Remove(i, Mathf.RoundToInt(posEnd + 5));
+                                _currentDialog = _currentDialog.Remove(i, posEnd + 5);
                             }
                         }
                     }

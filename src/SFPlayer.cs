@@ -136,7 +136,7 @@ public class SFPlayer : MonoBehaviour {
 	void LateUpdate () {
 		if (Controls.CheckButtonDown(10)) {
 			if (!_paused) {
-				_pauseMenu = Instantiate(PauseMenu, PauseMenu.position, PauseMenu.rotation) as Transform;
+				_pauseMenu = Instantiate(PauseMenu, PauseMenu.position, PauseMenu.rotation);
 				Time.timeScale = 0;
 				_paused = true;
 			} else {
@@ -151,12 +151,12 @@ public class SFPlayer : MonoBehaviour {
 			return;
 		}
 		
-		RaycastHit2D groundHit = Physics2D.Raycast(transform.position+new Vector3(0, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
+		RaycastHit2D groundHit = Physics2D.Raycast(transform.position+new Vector3(0, 0.1f, 0), -Vector2.up, 1f, RayMask);
 		RaycastHit2D centerGroundHit = groundHit;
 		// The side rays sit 0.449 either side of centre; only the centre ray decides edge standing
 		// below.
-		RaycastHit2D leftGroundHit = Physics2D.Raycast(transform.position+new Vector3(0.449f, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
-		RaycastHit2D rightGroundHit = Physics2D.Raycast(transform.position+new Vector3(-0.449f, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
+		RaycastHit2D leftGroundHit = Physics2D.Raycast(transform.position+new Vector3(0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
+		RaycastHit2D rightGroundHit = Physics2D.Raycast(transform.position+new Vector3(-0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
 		
 		if (!groundHit) {
 			groundHit = leftGroundHit;
@@ -428,14 +428,14 @@ public class SFPlayer : MonoBehaviour {
 			if (_crouched) {
 				// Three upward rays at 0.5 height check 0.75 of headroom; while anything is
 				// overhead the player stays crouched and cannot jump.
-				RaycastHit2D hit = Physics2D.Raycast(transform.position+new Vector3(0, 0.5f, 0), Vector2.up, 0.75f, (int)RayMask);
+				RaycastHit2D hit = Physics2D.Raycast(transform.position+new Vector3(0, 0.5f, 0), Vector2.up, 0.75f, RayMask);
 				
 				if (!hit) {
-					hit = Physics2D.Raycast(transform.position+new Vector3(-0.45f, 0.5f, 0), Vector2.up, 0.75f, (int)RayMask);
+					hit = Physics2D.Raycast(transform.position+new Vector3(-0.45f, 0.5f, 0), Vector2.up, 0.75f, RayMask);
 				}
 				
 				if (!hit) {
-					hit = Physics2D.Raycast(transform.position+new Vector3(0.45f, 0.5f, 0), Vector2.up, 0.75f, (int)RayMask);
+					hit = Physics2D.Raycast(transform.position+new Vector3(0.45f, 0.5f, 0), Vector2.up, 0.75f, RayMask);
 				}
 				
 				if (hit.collider == null) {
@@ -689,14 +689,14 @@ public class SFPlayer : MonoBehaviour {
 		
 		if (!_hanged) {
 			if (Rig.velocity.y < 0 && !_grounded) {
-				RaycastHit2D hit = Physics2D.Raycast(transform.position + new Vector3(0, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
+				RaycastHit2D hit = Physics2D.Raycast(transform.position + new Vector3(0, 0.1f, 0), -Vector2.up, 1f, RayMask);
 				
 				if (!hit) {
-					hit = Physics2D.Raycast(transform.position+new Vector3(0.45f, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
+					hit = Physics2D.Raycast(transform.position+new Vector3(0.45f, 0.1f, 0), -Vector2.up, 1f, RayMask);
 				}
 				
 				if (!hit) {
-					hit = Physics2D.Raycast(transform.position+new Vector3(-0.45f, 0.1f, 0), -Vector2.up, 1f, (int)RayMask);
+					hit = Physics2D.Raycast(transform.position+new Vector3(-0.45f, 0.1f, 0), -Vector2.up, 1f, RayMask);
 				}
 				
 				if (hit) {
@@ -710,9 +710,9 @@ public class SFPlayer : MonoBehaviour {
 					// The downward ray starts 0.7 ahead at 1.98 height; hitting ledge top within
 					// 0.5 triggers a grab. The side ray measures how far to move in to the wall,
 					// minus 0.02.
-					RaycastHit2D leftDownHit = Physics2D.Raycast(transform.position + new Vector3(0.7f, 1.98f, 0), Vector2.down, 0.5f, (int)RayMask);
+					RaycastHit2D leftDownHit = Physics2D.Raycast(transform.position + new Vector3(0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
 					
-					RaycastHit2D leftSideHit = Physics2D.Raycast(transform.position + new Vector3(0.44f, 1.5f, 0), Vector2.right, 1f, (int)RayMask);
+					RaycastHit2D leftSideHit = Physics2D.Raycast(transform.position + new Vector3(0.44f, 1.5f, 0), Vector2.right, 1f, RayMask);
 					
 					if (leftDownHit.collider && leftDownHit.distance > 0) {
 						transform.position = new Vector3(transform.position.x+(leftSideHit.distance-0.02f), transform.position.y-leftDownHit.distance, transform.position.z);
@@ -727,9 +727,9 @@ public class SFPlayer : MonoBehaviour {
 						Aud.PlayOneShot(GrabSound, 1);
 					}
 				} else {
-					RaycastHit2D rightDownHit = Physics2D.Raycast(transform.position + new Vector3(-0.7f, 1.98f, 0), Vector2.down, 0.5f, (int)RayMask);
+					RaycastHit2D rightDownHit = Physics2D.Raycast(transform.position + new Vector3(-0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
 					
-					RaycastHit2D rightSideHit = Physics2D.Raycast(transform.position + new Vector3(-0.44f, 1.5f, 0), Vector2.left, 1f, (int)RayMask);
+					RaycastHit2D rightSideHit = Physics2D.Raycast(transform.position + new Vector3(-0.44f, 1.5f, 0), Vector2.left, 1f, RayMask);
 
 					if (rightDownHit.collider && rightDownHit.distance > 0) {
 						transform.position = new Vector3(transform.position.x-(rightSideHit.distance-0.02f), transform.position.y-rightDownHit.distance, transform.position.z);
@@ -748,7 +748,7 @@ public class SFPlayer : MonoBehaviour {
 	}
 	
 	public void Die(bool RTorque, bool STorque) {
-		Transform tmp = Instantiate(RobbieRagdoll, transform.position, Quaternion.identity) as Transform;
+		Transform tmp = Instantiate(RobbieRagdoll, transform.position, Quaternion.identity);
 		
 		SFRobbieRagdoll ragdoll = tmp.GetComponent<SFRobbieRagdoll>();
 		
