@@ -55,7 +55,7 @@ public class SFPlayer : MonoBehaviour {
 	
 	private float _airborneVelocity;
 	
-	private bool _faceLeft = true;
+	private bool _faceRight = true;
 	private float _scale;
 	
 	private float _lookVectorX;
@@ -155,15 +155,15 @@ public class SFPlayer : MonoBehaviour {
 		RaycastHit2D centerGroundHit = groundHit;
 		// The side rays sit 0.449 either side of centre; only the centre ray decides edge standing
 		// below.
-		RaycastHit2D leftGroundHit = Physics2D.Raycast(transform.position+new Vector3(0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
-		RaycastHit2D rightGroundHit = Physics2D.Raycast(transform.position+new Vector3(-0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
-		
-		if (!groundHit) {
-			groundHit = leftGroundHit;
-		}
+		RaycastHit2D rightGroundHit = Physics2D.Raycast(transform.position+new Vector3(0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
+		RaycastHit2D leftGroundHit = Physics2D.Raycast(transform.position+new Vector3(-0.449f, 0.1f, 0), -Vector2.up, 1f, RayMask);
 		
 		if (!groundHit) {
 			groundHit = rightGroundHit;
+		}
+		
+		if (!groundHit) {
+			groundHit = leftGroundHit;
 		}
 		
 		if (groundHit) {
@@ -216,8 +216,8 @@ public class SFPlayer : MonoBehaviour {
 		
 		// Exactly one side ray hits ground and the centre misses: standing on an edge.
 		// EdgeDirection flips with facing so the pose leans toward the drop.
-		if (!centerGroundHit && leftGroundHit && !rightGroundHit) {
-			if (_faceLeft) {
+		if (!centerGroundHit && rightGroundHit && !leftGroundHit) {
+			if (_faceRight) {
 				Anim.SetFloat("EdgeDirection", 1);
 			} else {
 				Anim.SetFloat("EdgeDirection", 0);
@@ -234,8 +234,8 @@ public class SFPlayer : MonoBehaviour {
 			}
 		}
 		
-		if (!centerGroundHit && !leftGroundHit && rightGroundHit) {
-			if (_faceLeft) {
+		if (!centerGroundHit && !rightGroundHit && leftGroundHit) {
+			if (_faceRight) {
 				Anim.SetFloat("EdgeDirection", 0);
 			} else {
 				Anim.SetFloat("EdgeDirection", 1);
@@ -313,16 +313,15 @@ public class SFPlayer : MonoBehaviour {
 			}
 		}
 		
-		// Facing changes on any nonzero input but never while hanging. Positive X is "_faceLeft"
-		// here.
-		if (_localXAxis > 0 && !_faceLeft && !_hanged) {
+		// Facing changes on any nonzero input but never while hanging.
+		if (_localXAxis > 0 && !_faceRight && !_hanged) {
 			GFX.localScale = new Vector3(_scale, _scale, _scale);
-			_faceLeft = true;
+			_faceRight = true;
 		}
 		
-		if (_localXAxis < 0 && _faceLeft && !_hanged) {
+		if (_localXAxis < 0 && _faceRight && !_hanged) {
 			GFX.localScale = new Vector3(-_scale, _scale, _scale);
-			_faceLeft = false;
+			_faceRight = false;
 		}
 		
 		//Run
@@ -333,7 +332,7 @@ public class SFPlayer : MonoBehaviour {
 		}
 		
 		if (!_running && _localXAxis != 0) {
-			if (_faceLeft) {
+			if (_faceRight) {
 				EyesRandomDir(new Vector3(10, 0, 0), 0.5f);
 			} else {
 				EyesRandomDir(new Vector3(-10, 0, 0), 0.5f);
@@ -482,7 +481,7 @@ public class SFPlayer : MonoBehaviour {
 					// and the player's run speed is added.
 					float throwForce = Mathf.Clamp01(Time.time-_throwTime)*PlayerThrow;
 					
-					if (!_faceLeft) {
+					if (!_faceRight) {
 						throwForce = -throwForce;
 					}
 					
@@ -613,7 +612,7 @@ public class SFPlayer : MonoBehaviour {
 			// X, then clamped below.
 			Vector3 eyepos = (EyeTarget.position-Eye1Center.position)/40;
 			
-			if (_faceLeft) {
+			if (_faceRight) {
 				eyepos = new Vector3(-eyepos.x, eyepos.y);
 			}
 			
@@ -621,7 +620,7 @@ public class SFPlayer : MonoBehaviour {
 			
 			eyepos = (EyeTarget.position-Eye2Center.position)/40;
 			
-			if (_faceLeft) {
+			if (_faceRight) {
 				eyepos = new Vector3(-eyepos.x, eyepos.y);
 			}
 			
@@ -637,7 +636,7 @@ public class SFPlayer : MonoBehaviour {
 					
 					RandomLookTime = Time.time + Random.Range(1, 4);
 				} else {
-					if (_faceLeft) {
+					if (_faceRight) {
 						EyesRandomDir(new Vector3(10, 0, 0), 0.5f);
 					} else {
 						EyesRandomDir(new Vector3(-10, 0, 0), 0.5f);
@@ -706,16 +705,16 @@ public class SFPlayer : MonoBehaviour {
 					}
 				}
 				
-				if (_faceLeft) {
+				if (_faceRight) {
 					// The downward ray starts 0.7 ahead at 1.98 height; hitting ledge top within
 					// 0.5 triggers a grab. The side ray measures how far to move in to the wall,
 					// minus 0.02.
-					RaycastHit2D leftDownHit = Physics2D.Raycast(transform.position + new Vector3(0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
+					RaycastHit2D rightDownHit = Physics2D.Raycast(transform.position + new Vector3(0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
 					
-					RaycastHit2D leftSideHit = Physics2D.Raycast(transform.position + new Vector3(0.44f, 1.5f, 0), Vector2.right, 1f, RayMask);
+					RaycastHit2D rightSideHit = Physics2D.Raycast(transform.position + new Vector3(0.44f, 1.5f, 0), Vector2.right, 1f, RayMask);
 					
-					if (leftDownHit.collider && leftDownHit.distance > 0) {
-						transform.position = new Vector3(transform.position.x+(leftSideHit.distance-0.02f), transform.position.y-leftDownHit.distance, transform.position.z);
+					if (rightDownHit.collider && rightDownHit.distance > 0) {
+						transform.position = new Vector3(transform.position.x+(rightSideHit.distance-0.02f), transform.position.y-rightDownHit.distance, transform.position.z);
 						Rig.MovePosition(new Vector2(transform.position.x+0.1f, transform.position.y));
 						// A static body holds the player on the ledge until a jump or drop makes
 						// it dynamic again.
@@ -727,13 +726,13 @@ public class SFPlayer : MonoBehaviour {
 						Aud.PlayOneShot(GrabSound, 1);
 					}
 				} else {
-					RaycastHit2D rightDownHit = Physics2D.Raycast(transform.position + new Vector3(-0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
+					RaycastHit2D leftDownHit = Physics2D.Raycast(transform.position + new Vector3(-0.7f, 1.98f, 0), Vector2.down, 0.5f, RayMask);
 					
-					RaycastHit2D rightSideHit = Physics2D.Raycast(transform.position + new Vector3(-0.44f, 1.5f, 0), Vector2.left, 1f, RayMask);
+					RaycastHit2D leftSideHit = Physics2D.Raycast(transform.position + new Vector3(-0.44f, 1.5f, 0), Vector2.left, 1f, RayMask);
 
-					if (rightDownHit.collider && rightDownHit.distance > 0) {
-						transform.position = new Vector3(transform.position.x-(rightSideHit.distance-0.02f), transform.position.y-rightDownHit.distance, transform.position.z);
-						Debug.Log ("Grab hor distance: "+rightSideHit.distance);
+					if (leftDownHit.collider && leftDownHit.distance > 0) {
+						transform.position = new Vector3(transform.position.x-(leftSideHit.distance-0.02f), transform.position.y-leftDownHit.distance, transform.position.z);
+						Debug.Log ("Grab hor distance: "+leftSideHit.distance);
 						Rig.MovePosition(new Vector2(transform.position.x-0.1f, transform.position.y));
 						Rig.bodyType = RigidbodyType2D.Static;
 						_hanged = true;
@@ -747,7 +746,7 @@ public class SFPlayer : MonoBehaviour {
 		}
 	}
 	
-	public void Die(bool RTorque, bool STorque) {
+	public void Die(bool randomTorque, bool velocityTorque) {
 		Transform tmp = Instantiate(RobbieRagdoll, transform.position, Quaternion.identity);
 		
 		SFRobbieRagdoll ragdoll = tmp.GetComponent<SFRobbieRagdoll>();
@@ -756,10 +755,10 @@ public class SFPlayer : MonoBehaviour {
 			ragdoll.ActivateOrb();
 		}
 		
-		if (RTorque) {
+		if (randomTorque) {
 			ragdoll.TorsoRig.AddTorque(Random.Range(-200, 200));
 		}
-		if (STorque) {
+		if (velocityTorque) {
 			ragdoll.TorsoRig.AddTorque(-Rig.velocity.x*50);
 		}
 		
@@ -767,7 +766,7 @@ public class SFPlayer : MonoBehaviour {
 		// object is destroyed.
 		ragdoll.TorsoRig.velocity = Rig.velocity*2;
 		
-		if (!_faceLeft) {
+		if (!_faceRight) {
 			tmp.localScale = new Vector3(-1, 1, 1);
 		}
 		
