@@ -11,7 +11,7 @@ public class SFSecret : MonoBehaviour {
     private bool _secretFound;          //has the secret been found yet
     private SFPlayer _player;           //for knowing if the player is in ragdoll mode
     private float _alpha = 1f;          //alpha var for the secret fading
-    private float _alp2 = 1f;           //alpha var for the secret lerping
+    private float _currentAlpha = 1f;   //alpha var for the secret lerping
 	// Use this for initialization
 	void Start () {
         // The material asset is shared, so its alpha is reset at start.
@@ -22,8 +22,8 @@ public class SFSecret : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // At rate 10 per second, the alpha covers most of the gap in about a quarter second.
-        _alp2 = Mathf.Lerp(_alp2, _alpha, Time.deltaTime * 10f);  //lerps the alpha var
-        SecretMat.SetColor("_Color", new Color(1, 1, 1, _alp2));  //sets the new fading color for the secret wall
+        _currentAlpha = Mathf.Lerp(_currentAlpha, _alpha, Time.deltaTime * 10f);  //lerps the alpha var
+        SecretMat.SetColor("_Color", new Color(1, 1, 1, _currentAlpha));  //sets the new fading color for the secret wall
 	}
     void OnTriggerEnter2D()
     {
