@@ -41,59 +41,51 @@ public class SFMenuButton : MonoBehaviour {
 				musicVolume = PlayerPrefs.GetFloat( "MusicVolume" );
 			}
 			// Inverse of the dB mapping in AdjustMusic: 0 dB gives 10^0 - 0.01 = 0.99 fill.
-			float vol = Mathf.Pow( 10.0f, musicVolume/30.0f) - 0.01f;
-			BAR.fillAmount = vol;
+			BAR.fillAmount = Mathf.Pow( 10.0f, musicVolume/30.0f) - 0.01f;
 		}
 		if( Sound ) {
 			float soundVolume = 0;
 			if ( PlayerPrefs.HasKey( "SoundVolume" ) ) {
 				soundVolume = PlayerPrefs.GetFloat( "SoundVolume" );
 			}
-			float vol = Mathf.Pow( 10.0f, soundVolume/30.0f ) - 0.01f;
-			BAR.fillAmount = vol;
+			BAR.fillAmount = Mathf.Pow( 10.0f, soundVolume/30.0f ) - 0.01f;
 		}
 		
 		// Toggles only start off if their profile flag is off; otherwise On stays true and the bar
 		// keeps its authored fill.
 		if( AO ) {
-			bool on = ProfileIngame.ambientOcclusion.enabled;
-			if( !on ) {
+			if( !ProfileIngame.ambientOcclusion.enabled ) {
 				BAR.fillAmount = 0;
 				On = false;
 			}
 		}
 		if( Bloom ) {
-			bool on = ProfileIngame.bloom.enabled;
-			if( !on ) {
+			if( !ProfileIngame.bloom.enabled ) {
 				BAR.fillAmount = 0;
 				On = false;
 			}
 		}
 		if( Grading ) {
-			bool on = ProfileIngame.colorGrading.enabled;
-			if( !on ) {
+			if( !ProfileIngame.colorGrading.enabled ) {
 				BAR.fillAmount = 0;
 				On = false;
 			}
 		}
 		if( Abberation ) {
-			bool on = ProfileIngame.chromaticAberration.enabled;
-			if( !on ) {
+			if( !ProfileIngame.chromaticAberration.enabled ) {
 				BAR.fillAmount = 0;
 				On = false;
 			}
 		}
 		if( Vignette ) {
-			bool on = ProfileIngame.vignette.enabled;
-			if( !on ) {
+			if( !ProfileIngame.vignette.enabled ) {
 				BAR.fillAmount = 0;
 				On = false;
 			}
 		}
 		if( FullScreen ) {
 			if ( PlayerPrefs.HasKey( "FullScreen" ) ) {
-				int fullScreen = PlayerPrefs.GetInt( "FullScreen" );
-				if( fullScreen == 0 ) {
+				if( PlayerPrefs.GetInt( "FullScreen" ) == 0 ) {
 					BAR.fillAmount = 0;
 					On = false;
 				}

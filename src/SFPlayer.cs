@@ -747,9 +747,9 @@ public class SFPlayer : MonoBehaviour {
 	}
 	
 	public void Die(bool randomTorque, bool velocityTorque) {
-		Transform tmp = Instantiate(RobbieRagdoll, transform.position, Quaternion.identity);
+		Transform ragdollTransform = Instantiate(RobbieRagdoll, transform.position, Quaternion.identity);
 		
-		SFRobbieRagdoll ragdoll = tmp.GetComponent<SFRobbieRagdoll>();
+		SFRobbieRagdoll ragdoll = ragdollTransform.GetComponent<SFRobbieRagdoll>();
 		
 		if (orb) {
 			ragdoll.ActivateOrb();
@@ -767,7 +767,7 @@ public class SFPlayer : MonoBehaviour {
 		ragdoll.TorsoRig.velocity = Rig.velocity*2;
 		
 		if (!_faceRight) {
-			tmp.localScale = new Vector3(-1, 1, 1);
+			ragdollTransform.localScale = new Vector3(-1, 1, 1);
 		}
 		
 		SFCamera.ChangeFocus(ragdoll.TorsoRig.transform);
